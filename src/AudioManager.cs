@@ -963,11 +963,11 @@ public class AudioManager : MonoBehaviour{
 	/// Triggers the OnSfxMuted event.
 	/// </summary>
 	private void OnSfxMutedInternalEvent(){
-		// Setting sfxIsMuted only raises this event. It does not change the mute flag of any
-		// source.
 		if(onSfxMuted != null){
 			onSfxMuted();
 		}
+
+		MuteAllSfx();
 	}
 
 	/// <summary>
@@ -977,6 +977,8 @@ public class AudioManager : MonoBehaviour{
 		if(onSfxUnmuted != null){
 			onSfxUnmuted();
 		}
+
+		UnmuteAllSfx();
 	}
 
 	/// <summary>
@@ -1005,11 +1007,11 @@ public class AudioManager : MonoBehaviour{
 	/// Triggers the OnBgmMuted event.
 	/// </summary>
 	private void OnBgmMutedInternalEvent(){
-		// Setting bgmIsMuted only raises this event. It does not change the mute flag of any
-		// source.
 		if(onBgmMuted != null){
 			onBgmMuted();
 		}
+
+		MuteAllBgm();
 	}
 	
 	/// <summary>
@@ -1019,6 +1021,8 @@ public class AudioManager : MonoBehaviour{
 		if(onBgmUnmuted != null){
 			onBgmUnmuted();
 		}
+
+		UnmuteAllBgm();
 	}
 	
 	/// <summary>

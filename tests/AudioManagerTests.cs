@@ -233,6 +233,33 @@ public class AudioManagerTests : IDisposable
     }
 
     [Fact]
+    public void Group_mute_mutes_its_own_sources_alone_and_raises_its_events()
+    {
+        var manager = StartScene(1, new[] { Entry("Hit", new AudioOptions(), 1) }, new[] { Entry("Theme", new AudioOptions(), 1) });
+        var events = new List<string>();
+        AudioManager.OnSfxMutedAction sfxMuted = () => events.Add("sfx muted");
+        AudioManager.OnBgmUnmutedAction bgmUnmuted = () => events.Add("bgm unmuted");
+        AudioManager.onSfxMuted += sfxMuted;
+        AudioManager.onBgmUnmuted += bgmUnmuted;
+
+        manager.sfxIsMuted = true;
+        var sfxAlone = manager.GetSfx("Hit").mute && !manager.GetBgm("Theme").mute;
+        manager.sfxIsMuted = false;
+        var sfxUnmuted = !manager.GetSfx("Hit").mute;
+        AudioManager.instance.bgmIsMuted = true;
+        var bgmAlone = manager.GetBgm("Theme").mute && !manager.GetSfx("Hit").mute;
+        manager.bgmIsMuted = false;
+        AudioManager.onSfxMuted -= sfxMuted;
+        AudioManager.onBgmUnmuted -= bgmUnmuted;
+
+        Assert.True(sfxAlone);
+        Assert.True(sfxUnmuted);
+        Assert.True(bgmAlone);
+        Assert.False(manager.GetBgm("Theme").mute);
+        Assert.Equal(new[] { "sfx muted", "bgm unmuted" }, events);
+    }
+
+    [Fact]
     public void One_sfx_by_name()
     {
         var hit = Entry("Hit", new AudioOptions(1, false, false), 1);
