@@ -548,8 +548,9 @@ public class AudioManager : MonoBehaviour{
 	/// <param name="playAudio">Play audio function.</param>
 	private void ActivateSceneAudios(int scene, List<Audio> list, Func<string, AudioSource> getAudio,  Action<string> playAudio){
 		foreach (var audio in list){
-			// scenesUsed holds build indices, the same numbers as Application.loadedLevel.
-			if(audio.scenesUsed.Contains(scene)){
+			// scenesUsed holds build indices, the same numbers as Application.loadedLevel. An empty
+			// list means every scene.
+			if(audio.scenesUsed.Count == 0 || audio.scenesUsed.Contains(scene)){
 				getAudio(audio.name).gameObject.SetActive(true);
 				// An audio that is already playing is left running, so a track shared by
 				// consecutive scenes is not restarted.

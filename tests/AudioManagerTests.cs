@@ -130,6 +130,19 @@ public class AudioManagerTests : IDisposable
     }
 
     [Fact]
+    public void An_entry_with_no_scenes_plays_in_every_scene_without_being_rewound()
+    {
+        var manager = StartScene(1, new[] { Entry("Click", new AudioOptions()) }, new Audio[0]);
+        Assert.True(manager.GetSfx("Click").gameObject.activeSelf && manager.SfxIsPlaying("Click"));
+        manager.GetSfx("Click").time = 4;
+
+        LoadScene(manager, 2);
+
+        Assert.True(manager.GetSfx("Click").gameObject.activeSelf && manager.SfxIsPlaying("Click"));
+        Assert.Equal(4, manager.GetSfxActualTime("Click"));
+    }
+
+    [Fact]
     public void ActivateAllAudios_and_DeactivateAllAudios()
     {
         var manager = StartScene(1, new[] { Entry("Loop", new AudioOptions()) },
