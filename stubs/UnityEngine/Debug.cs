@@ -24,25 +24,18 @@ namespace UnityEngine
         public static int loadedLevel { get; set; }
     }
 
+    // Inspector attributes: the editor reads them, nothing here does.
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     public class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 }
