@@ -20,7 +20,9 @@ public class AudioManager : MonoBehaviour{
 			// is set here as well.
 			if(_instance == null){
 				_instance = FindObjectOfType<AudioManager>();
-				DontDestroyOnLoad(_instance.gameObject);
+				if(_instance != null){
+					DontDestroyOnLoad(_instance.gameObject);
+				}
 			}
 			return _instance;
 		}
@@ -410,7 +412,8 @@ public class AudioManager : MonoBehaviour{
 
 	#region UnityMethods
 	void Awake(){
-		if (_instance == null){
+		// The instance getter may already have found this manager before its Awake.
+		if (_instance == null || _instance == this){
 			_instance = this;
 			// Calling DontDestroyOnLoad on the component keeps its whole GameObject. Sources
 			// parented to it survive scene loads with it.

@@ -94,9 +94,17 @@ public class AudioManagerTests : IDisposable
     [Fact]
     public void The_instance_is_found_before_Awake()
     {
+        var created = 0;
+        AudioManager.OnAudioManagerInstanceCreatedAction count = () => created++;
+        AudioManager.onAudioManagerInstanceCreated += count;
         var manager = new GameObject("AudioManager").AddComponent<AudioManager>();
 
         Assert.Same(manager, AudioManager.instance);
+        // Its own Awake, after that early lookup, still announces the instance.
+        manager.gameObject.SendMessage("Awake");
+        AudioManager.onAudioManagerInstanceCreated -= count;
+        Assert.Equal(1, created);
+        Assert.Contains("Audio manager instance created.", log.ToString());
     }
 
     [Fact]
