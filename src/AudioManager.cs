@@ -518,8 +518,8 @@ public class AudioManager : MonoBehaviour{
 		foreach (var audio in list){
 			// Each audio gets its own child object, for example "SFX-Jump". The prefix separates
 			// sfx and bgm objects, which may share a name across the two dictionaries.
-			var allGameObject = new GameObject(prefix + audio.name);
-			var newSource = allGameObject.AddComponent<AudioSource>();
+			var newGameObject = new GameObject(prefix + audio.name);
+			var newSource = newGameObject.AddComponent<AudioSource>();
 			
 			newSource.clip = audio.clip;
 			
@@ -534,11 +534,11 @@ public class AudioManager : MonoBehaviour{
 			// Dictionary.Add throws on a repeated name, so names must be unique within each list.
 			dictionary.Add(audio.name, newSource);
 
-			allGameObject.transform.SetParent(transform);
+			newGameObject.transform.SetParent(transform);
 
 			// The source stays inactive until a scene in its scenesUsed, or ActivateAllAudios,
 			// turns it on.
-			allGameObject.SetActive(false);
+			newGameObject.SetActive(false);
 		}
 	}
 
