@@ -636,7 +636,7 @@ public class AudioManager : MonoBehaviour{
 			
 			//Multiply the newPitch with the default pitch ratio so the audio does not lose its original pitch.
 			//Example: If the audio has the default pitch the new audio pitch would be the same as the new pitch,
-			//でも if the audio ha a ratio of 2 again original pitch the audio pitch will be adapted to that
+			//but if the audio ha a ratio of 2 again original pitch the audio pitch will be adapted to that
 			//so the new pitch will be half of the value just to mantain inmutable the same ratio as its original clip.
 			audio.Value.pitch = newPitch * defaultPitchPercentage;
 		}
